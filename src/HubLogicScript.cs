@@ -85,8 +85,8 @@ public class HubLogicScript : MonoBehaviour
 	GameObject[] scoresArray;
 
 	/// <summary>
-	/// Arrival counts once the current ratio is within this distance of the target. At playerSpeed
-	/// 2 and 60 fps a frame step is about 0.033, so the step can jump over this window.
+	/// Arrival counts once the current ratio is within this distance of the target, or has passed
+	/// it in the walk direction: at playerSpeed 2 and 60 fps a frame step is about 0.033.
 	/// </summary>
 	float splineNodeHitTol = 0.01f;
 
@@ -419,7 +419,7 @@ public class HubLogicScript : MonoBehaviour
 			bezierPathRef.place2d (playerMarker.transform, splineRatioCurrent);
 			playerMarker.transform.rotation = Quaternion.identity;
 		
-			if (Mathf.Abs (splineRatioCurrent - splineRatioTarget) < splineNodeHitTol)
+			if (Mathf.Abs (splineRatioCurrent - splineRatioTarget) < splineNodeHitTol || (walkDirection == WalkDirection.WALK_FORWARD) == (splineRatioCurrent > splineRatioTarget))
 			{
 				SplineArrivedAtTarget ();
 			}
