@@ -251,6 +251,7 @@ namespace UnityEngine
 		public void Play ()
 		{
 			isPlaying = true;
+			Debug.Log ("AudioSource " + name + " : " + clip.name);
 		}
 
 		public void Stop ()
@@ -261,6 +262,7 @@ namespace UnityEngine
 		public void PlayOneShot (AudioClip oneShot)
 		{
 			oneShots.Add (oneShot);
+			Debug.Log ("AudioSource " + name + " : " + oneShot.name);
 		}
 	}
 

@@ -60,11 +60,6 @@ namespace UnityEngine
 		{
 			return a + (b - a) * Math.Clamp (t, 0.0f, 1.0f);
 		}
-
-		public override string ToString ()
-		{
-			return "(" + x + ", " + y + ", " + z + ")";
-		}
 	}
 
 	//Rotations about z alone, as a 2D game turns things
