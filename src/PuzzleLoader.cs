@@ -68,7 +68,7 @@ public class PuzzleLoader : MonoBehaviour {
 		// Prepare data
 		pieceList = new List<PieceData>();
 		
-		using (StringReader reader = new StringReader(puzzleDataAsset.text)) 
+		using (StringReader reader = new StringReader(puzzleDataAsset != null ? puzzleDataAsset.text : "")) 
 		{
 			
 			while (true)
@@ -85,7 +85,7 @@ public class PuzzleLoader : MonoBehaviour {
 				}
 				Debug.Log("-->"+line);
 				string[] entries = line.Split(',');
-				char nextCharType = entries[0][0];
+				char nextCharType = entries[0].Length > 0 ? entries[0][0] : ' ';
 				
 				// Lines whose first character is not l, p, c or e match no case and are skipped.
 				switch (nextCharType) {

@@ -37,7 +37,7 @@ public class SocialButtonLinkScript : MonoBehaviour {
 			Vector2 pos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			RaycastHit2D hit = Physics2D.Raycast(pos,Vector2.zero, 20.0f);
 			
-			if (hit && hit.transform.name == this.name)
+			if (isGreyed && hit && hit.transform.name == this.name)
 			{
 				if (Debug.isDebugBuild) Debug.Log("Button released "+this.name);
 				GetComponent<SpriteRenderer>().color = Color.white;
@@ -50,6 +50,7 @@ public class SocialButtonLinkScript : MonoBehaviour {
 			if (isGreyed)
 			{
 				GetComponent<SpriteRenderer>().color = Color.white;
+				isGreyed = false;
 			}
 		}
 	

@@ -12,7 +12,7 @@ public class PuzzleTests : EngineTest
 		Assert.Equal (3, loader.pY);
 		Assert.Equal ("Harbour", loader.levelName);
 
-		//Shuffled, with every piece kept: "p,anchor,col,row,locked"
+		//Shuffled, with every piece kept and the empty line skipped: "p,anchor,col,row,locked"
 		Assert.Equal (new[] { "0,0,0,False", "0,0,2,True", "1,1,1,False" }, loader.pieceList.Select (p => p.anchorIndex + "," + p.worldRow + "," + p.worldCol + "," + p.isLocked).OrderBy (p => p));
 		PieceData piece = loader.pieceList.Single (p => p.worldCol == 2);
 
@@ -26,5 +26,8 @@ public class PuzzleTests : EngineTest
 		Assert.Equal (40 / 255.0f, cell.tintColor.r);
 		Assert.Equal (90 / 255.0f, cell.tintColor.g);
 		Assert.Equal (200 / 255.0f, cell.tintColor.b);
+
+		//A puzzle whose data is missing loads no pieces
+		Assert.Empty (Scenes.Puzzle ("puzzle02").pieceList);
 	}
 }
