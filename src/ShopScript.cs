@@ -106,7 +106,7 @@ public class ShopScript : MonoBehaviour
 		if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject()) 
 		{
 			// Launch ghost piece animation and associated FX and SFX
-			Vector2 pos1 = (Vector2) Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			Vector2 pos1 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			particlesDrag.Play();
 			// Start fade for the next ghost piece currently pointed to
 			ghostPiecesArray[ghostIndex].GetComponent<GhostFadeScript>().BeginFadeIn(pos1.x, pos1.y);

@@ -20,7 +20,7 @@ public class SocialButtonLinkScript : MonoBehaviour {
 		// If touching a button, display that button by greying it out.
 		if (Input.GetMouseButtonDown(0)) 
 		{
-			Vector2 pos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			Vector2 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			RaycastHit2D hit = Physics2D.Raycast(pos,Vector2.zero, 20.0f);
 			
 			if (hit && hit.transform.name == this.name)
@@ -34,7 +34,7 @@ public class SocialButtonLinkScript : MonoBehaviour {
 		// Catch release and resore button look
 		if (Input.GetMouseButtonUp(0)) 
 		{
-			Vector2 pos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			Vector2 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			RaycastHit2D hit = Physics2D.Raycast(pos,Vector2.zero, 20.0f);
 			
 			if (isGreyed && hit && hit.transform.name == this.name)

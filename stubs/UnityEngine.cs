@@ -45,9 +45,9 @@ namespace UnityEngine
 			T component = new T ();
 			component.gameObject = this;
 			components.Add (component);
-			if (component is MonoBehaviour)
+			if (component is MonoBehaviour behaviour)
 			{
-				Host.Call ((MonoBehaviour) (object) component, "Awake");
+				Host.Call (behaviour, "Awake");
 			}
 			return component;
 		}
