@@ -438,8 +438,8 @@ public class HubLogicScript : MonoBehaviour
 		isChapterChanging = true;
 		
 		//Sounds
-		AudioMgr.audioMgr.PlayClipOneShot (3);
-		AudioMgr.audioMgr.PlayClipOneShot (12);
+		AudioMgr.audioMgr.PlayClipOneShot (AudioMgr.BUTTON_CLICK_INDEX);
+		AudioMgr.audioMgr.PlayClipOneShot (AudioMgr.POPUP_OUT_INDEX);
 		
 		//Change button states
 		backButton.interactable = false;
@@ -470,8 +470,8 @@ public class HubLogicScript : MonoBehaviour
 		isChapterChanging = true;
 		
 		//Sounds
-		AudioMgr.audioMgr.PlayClipOneShot (3);
-		AudioMgr.audioMgr.PlayClipOneShot (12);
+		AudioMgr.audioMgr.PlayClipOneShot (AudioMgr.BUTTON_CLICK_INDEX);
+		AudioMgr.audioMgr.PlayClipOneShot (AudioMgr.POPUP_OUT_INDEX);
 		
 		//Change button states
 		backButton.interactable = false;
@@ -592,7 +592,7 @@ public class HubLogicScript : MonoBehaviour
 	//Back button
 	public void GoBack ()
 	{
-		AudioMgr.audioMgr.PlayClipOneShot (3);
+		AudioMgr.audioMgr.PlayClipOneShot (AudioMgr.BUTTON_CLICK_INDEX);
 		SceneManager.LoadScene ("Main-Menu");
 	}
 
@@ -637,7 +637,7 @@ public class HubLogicScript : MonoBehaviour
 		if (selectedPostcard.GetComponent<NodeSelectScript> ().postcardNodeState == NodeSelectScript.PostcardNodeState.PCARD_AVAILABLE)
 		{
 			AudioMgr.audioMgr.PlayClipOneShot (14);
-			AudioMgr.audioMgr.PlayClipOneShot (12);
+			AudioMgr.audioMgr.PlayClipOneShot (AudioMgr.POPUP_OUT_INDEX);
 			
 			//Set text for dialog
 			nodeDialogText.GetComponent<TextMesh> ().text = selectedPostcard.GetComponent<NodeSelectScript> ().dialogRevealText;
