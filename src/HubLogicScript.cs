@@ -733,7 +733,6 @@ public class HubLogicScript : MonoBehaviour
 		}
 		
 		// Both chapter 1 and any other chapter number use the chapter 1 transforms.
-		bezierPathRef = null;
 		bezierPathRef = new LTBezierPath (spline);
 	}//CreateChapterPath
 	
@@ -747,9 +746,9 @@ public class HubLogicScript : MonoBehaviour
 		else if (chapterNum == 2)
 		{
 			//Ch 2 start location
-			(chapterGridsArray [0].transform.parent).transform.Translate (-16.0f, 0.0f, 0.0f);
-			(chapterGridsArray [1].transform.parent).transform.Translate (-16.0f, 0.0f, 0.0f);
-			(chapterGridsArray [2].transform.parent).transform.Translate (-16.0f, 0.0f, 0.0f);
+			chapterGridsArray [0].transform.parent.Translate (-16.0f, 0.0f, 0.0f);
+			chapterGridsArray [1].transform.parent.Translate (-16.0f, 0.0f, 0.0f);
+			chapterGridsArray [2].transform.parent.Translate (-16.0f, 0.0f, 0.0f);
 		}
 		else
 		{
